@@ -36,7 +36,7 @@ public class Arrow : MonoBehaviour
                 }
                 else
                 {
-                    this.transform.LookAt(arrow_2.transform);
+                    this.transform.LookAt(arrow_3.transform);
                 }
             }
             else if (a2 < a1)
