@@ -156,7 +156,7 @@ public static class Program
         Make("UpperEnd", station, y: 30, z: 22).AddComponent<BoxCollider>();
         Make("FallDetector", station, "Dead", y: -5).AddComponent<BoxCollider>();
         Make("PlayerPosition", station, y: 30, z: 22);
-        Make("PlayerLook", station, y: 30, z: 30);
+        Make("PlayerLook", station, x: 8, y: 30, z: 22);
         Set(elevator.AddComponent<ElevatorSystem>(), "up_position", Make("Up", station, y: 30, z: 20).transform,
             "down_position", Make("Down", station, z: 20).transform);
 
