@@ -131,7 +131,7 @@ namespace UnityEngine
 
         internal bool Call(string method, object arg = null)
         {
-            MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            MethodInfo m = Method(method);
             m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null);
             return m != null;
         }
@@ -140,7 +140,9 @@ namespace UnityEngine
         public void StartCoroutine(IEnumerator routine) => Step(null, routine);
 
         public void StartCoroutine(string methodName) =>
-            Step(methodName, (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
+            Step(methodName, (IEnumerator)Method(methodName).Invoke(this, null));
+
+        MethodInfo Method(string name) => GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
         public void StopCoroutine(string methodName) => timers.RemoveAll(t => t.routine != null && t.routineName == methodName);
 
