@@ -197,7 +197,6 @@ public class GamePlayController : MonoBehaviour
             Watch_Vdeo_Panel.transform.GetChild(0).gameObject.GetComponent<Text>().text = "WATCH Video to get more Cash.";
         }
         Watch_Vdeo_Panel.SetActive(true);
-        double_level_reward = false;
     }
 
     public void Game_Over(string str)
@@ -262,6 +261,7 @@ public class GamePlayController : MonoBehaviour
         {
             str = "Comgratulations. :) You are rewarded with 20.";
         }
+        double_level_reward = false;
         Player.GetComponent<PlayerManager>().Show_Info_Anim(str);
     }
 

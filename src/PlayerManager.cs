@@ -407,6 +407,7 @@ public class PlayerManager : MonoBehaviour
 
             Slide_Button.gameObject.SetActive(false);
             Unlock_Slide_Btn.gameObject.SetActive(false);
+            Game_Play_Controller.GetComponent<GamePlayController>().double_level_reward = false;
 
         }
         else if (other.tag == "RedTube")

@@ -19,13 +19,12 @@ public class TestScript : MonoBehaviour
     IEnumerator Appear()
     {
         float temp = 0f;
-        // Color channels run from 0 to 1, so alpha never reaches 255. The loop keeps writing
-        // values above 1, such as 10 and 20, every 0.1 s.
-        while (b1.GetComponent<Image>().color.a < 255f)
+        // temp counts on a 0..255 scale; color channels run from 0 to 1.
+        while (b1.GetComponent<Image>().color.a < 1f)
         {
             yield return new WaitForSeconds(0.1f);
             temp += 10f;
-            b1.GetComponent<Image>().color = new Color(temp, temp, temp, temp);
+            b1.GetComponent<Image>().color = new Color(temp / 255f, temp / 255f, temp / 255f, temp / 255f);
         }
     }
 

@@ -142,13 +142,13 @@ public class GameTests
     public void AWatchedVideoPays20AndOfflineNothing()
     {
         Skip();
-        Do("enter 80");
+        Do("enter Track3", "leave Track3", "enter 80");
         Assert.Equal("WATCH Video to get more Cash.", VideoText);
         Do("enter Track3");
         Assert.Equal("WATCH Video to double the level reward.", VideoText);
         Do("call GamePlayController Watch_Video");
         Assert.Equal("60", Cash);
-        Assert.Equal("Comgratulations. :) You are rewarded with 20.", Info);
+        Assert.Equal("Comgratulations. :) Your level cash is doubled from 20 to 40.", Info);
         Do("offline", "call GamePlayController Watch_Video");
         Assert.Equal(60, PlayerPrefs.GetInt("Cash"));
     }
@@ -311,7 +311,9 @@ public class GameTests
     [Fact]
     public void TestScriptFadesTheFirstImageIn()
     {
-        Do("wait 3");
-        Assert.True(Find("Fade1").GetComponent<Image>().color.a >= 255);
+        Do("wait 1");
+        Assert.InRange(Find("Fade1").GetComponent<Image>().color.a, 0.3f, 0.5f);
+        Do("wait 2");
+        Assert.True(Find("Fade1").GetComponent<Image>().color.a >= 1);
     }
 }
