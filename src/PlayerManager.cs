@@ -239,8 +239,8 @@ public class PlayerManager : MonoBehaviour
         {
             SoundManager.Instance.Play_Elevator_Sound();
 
-            Current_Tube_Tag = other.tag.ToString();
-            Current_Tube_Name = other.name.ToString();
+            Current_Tube_Tag = other.tag;
+            Current_Tube_Name = other.name;
             // tempMat records the material of the tube being viewed, so On_Buy_Button can select
             // it right after a purchase.
             tempMat = R1;
@@ -259,14 +259,14 @@ public class PlayerManager : MonoBehaviour
                 Show_Info_Anim(detail);
                 // The tube object's name is its price, and int.Parse throws if the name is not an
                 // integer. The same applies to the other tube branches and On_Buy_Button.
-                Current_Price =int.Parse( other.name.ToString());
+                Current_Price =int.Parse(other.name);
             }
         }
         else if (other.tag == "RedTube2")
         {
             SoundManager.Instance.Play_Elevator_Sound();
-            Current_Tube_Tag = other.tag.ToString();
-            Current_Tube_Name = other.name.ToString();
+            Current_Tube_Tag = other.tag;
+            Current_Tube_Name = other.name;
             tempMat = R2;
             if (Check_Lock_State(other.tag))
             {
@@ -282,15 +282,15 @@ public class PlayerManager : MonoBehaviour
 
                 string detail = "Unlock this for " + other.name;
                 Show_Info_Anim(detail);
-                Current_Price = int.Parse(other.name.ToString());
+                Current_Price = int.Parse(other.name);
             }
         }
         else if (other.tag == "YellowTube")
         {
             SoundManager.Instance.Play_Elevator_Sound();
 
-            Current_Tube_Tag = other.tag.ToString();
-            Current_Tube_Name = other.name.ToString();
+            Current_Tube_Tag = other.tag;
+            Current_Tube_Name = other.name;
             tempMat = Y1;
 
             if (Check_Lock_State(other.tag))
@@ -306,15 +306,15 @@ public class PlayerManager : MonoBehaviour
                 Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
                 string detail = "Unlock this for " + other.name;
                 Show_Info_Anim(detail);
-                Current_Price = int.Parse(other.name.ToString());
+                Current_Price = int.Parse(other.name);
             }
 
         }
         else if (other.tag == "YellowTube2")
         {
             SoundManager.Instance.Play_Elevator_Sound();
-            Current_Tube_Tag = other.tag.ToString();
-            Current_Tube_Name = other.name.ToString();
+            Current_Tube_Tag = other.tag;
+            Current_Tube_Name = other.name;
 
             tempMat = Y2;
             if (Check_Lock_State(other.tag))
@@ -331,14 +331,14 @@ public class PlayerManager : MonoBehaviour
 
                 string detail = "Unlock this for " + other.name;
                 Show_Info_Anim(detail);
-                Current_Price = int.Parse(other.name.ToString());
+                Current_Price = int.Parse(other.name);
             }
         }
         else if (other.tag == "BlueTube")
         {
             SoundManager.Instance.Play_Elevator_Sound();
-            Current_Tube_Tag = other.tag.ToString();
-            Current_Tube_Name = other.name.ToString();
+            Current_Tube_Tag = other.tag;
+            Current_Tube_Name = other.name;
             tempMat = B1;
             if (Check_Lock_State(other.tag))
             {
@@ -353,14 +353,14 @@ public class PlayerManager : MonoBehaviour
                 Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
                 string detail = "Unlock this for " + other.name;
                 Show_Info_Anim(detail);
-                Current_Price = int.Parse(other.name.ToString());
+                Current_Price = int.Parse(other.name);
             }
         }
         else if (other.tag == "BlueTube2")
         {
             SoundManager.Instance.Play_Elevator_Sound();
-            Current_Tube_Tag = other.tag.ToString();
-            Current_Tube_Name = other.name.ToString();
+            Current_Tube_Tag = other.tag;
+            Current_Tube_Name = other.name;
             tempMat = B2;
             if (Check_Lock_State(other.tag))
             {
@@ -376,7 +376,7 @@ public class PlayerManager : MonoBehaviour
 
                 string detail = "Unlock this for " + other.name;
                 Show_Info_Anim(detail);
-                Current_Price = int.Parse(other.name.ToString());
+                Current_Price = int.Parse(other.name);
             }
         
         }
