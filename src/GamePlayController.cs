@@ -89,7 +89,7 @@ public class GamePlayController : MonoBehaviour
     /// </summary>
     public void camSlider()
     {
-        cam.gameObject.transform.localRotation = Quaternion.AngleAxis(slider.value, Vector3.up);
+        cam.transform.localRotation = Quaternion.AngleAxis(slider.value, Vector3.up);
     }
     void Play_Car_Animation()
     {
@@ -113,7 +113,7 @@ public class GamePlayController : MonoBehaviour
             SkipAnim.gameObject.SetActive(false);
             Player.SetActive(true);
             player_controls.SetActive(true);
-            Main_Cam_Object.gameObject.GetComponent<AutoCam>().SetTarget(Player.transform.Find(Camera_Target).transform);
+            Main_Cam_Object.GetComponent<AutoCam>().SetTarget(Player.transform.Find(Camera_Target));
         }
     }
 

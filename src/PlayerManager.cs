@@ -138,7 +138,7 @@ public class PlayerManager : MonoBehaviour
             elevator_trigger = other.gameObject;
 
             // camera target 
-            FindObjectOfType<AutoCam>().SetTarget(elevator_trigger.transform.Find("CamTarget").transform);
+            FindObjectOfType<AutoCam>().SetTarget(elevator_trigger.transform.Find("CamTarget"));
 
             // Child 2 is switched off for the ride up and back on in Elevator_Up_Enable_Player, so
             // the child order of this object matters.
@@ -232,7 +232,7 @@ public class PlayerManager : MonoBehaviour
             // The camera was parented to the slide cart during the ride. It has to be detached
             // here, or it would stay with the cart once the cart is hidden.
             Camera.transform.SetParent(null);
-            FindObjectOfType<AutoCam>().SetTarget(transform.Find("CamTarget").transform);//change target of camera to high defined point in player    
+            FindObjectOfType<AutoCam>().SetTarget(transform.Find("CamTarget"));//change target of camera to high defined point in player    
 
         }
         else if (other.tag == "RedTube")
@@ -463,11 +463,11 @@ public class PlayerManager : MonoBehaviour
     void Elevator_Up_Enable_Player()
     {
 
-        transform.position = Station.transform.Find("PlayerPosition").transform.position;
-        transform.LookAt(Station.transform.Find("PlayerLook").transform);
+        transform.position = Station.transform.Find("PlayerPosition").position;
+        transform.LookAt(Station.transform.Find("PlayerLook"));
 
 
-        FindObjectOfType<AutoCam>().SetTarget(transform.Find("CamTarget").transform);
+        FindObjectOfType<AutoCam>().SetTarget(transform.Find("CamTarget"));
 
         transform.GetChild(2).gameObject.SetActive(true);
         Game_Play_Controller.GetComponent<GamePlayController>().fade_in_panel.SetActive(false);
@@ -654,8 +654,8 @@ public class PlayerManager : MonoBehaviour
         Slide.transform.GetChild(1).gameObject.SetActive(false);
         Slide.SetActive(false);
         Cam_Slider.gameObject.SetActive(false);
-       int last= Slide.transform.parent.gameObject.transform.childCount-1;
-        Slide.transform.position = Slide.transform.parent.gameObject.transform.GetChild(last).position;
+       int last= Slide.transform.parent.childCount-1;
+        Slide.transform.position = Slide.transform.parent.GetChild(last).position;
 
     }
     /// <summary>
