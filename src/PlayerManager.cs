@@ -255,8 +255,7 @@ public class PlayerManager : MonoBehaviour
             {
                 Buy_Button.gameObject.SetActive(true);
                 Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
-                string detail = "Unlock this for " + other.name;
-                Show_Info_Anim(detail);
+                Show_Info_Anim("Unlock this for " + other.name);
                 // The tube object's name is its price, and int.Parse throws if the name is not an
                 // integer. The same applies to the other tube branches and On_Buy_Button.
                 Current_Price =int.Parse(other.name);
@@ -280,8 +279,7 @@ public class PlayerManager : MonoBehaviour
                 Buy_Button.gameObject.SetActive(true);
                 Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
 
-                string detail = "Unlock this for " + other.name;
-                Show_Info_Anim(detail);
+                Show_Info_Anim("Unlock this for " + other.name);
                 Current_Price = int.Parse(other.name);
             }
         }
@@ -304,8 +302,7 @@ public class PlayerManager : MonoBehaviour
             {
                 Buy_Button.gameObject.SetActive(true);
                 Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
-                string detail = "Unlock this for " + other.name;
-                Show_Info_Anim(detail);
+                Show_Info_Anim("Unlock this for " + other.name);
                 Current_Price = int.Parse(other.name);
             }
 
@@ -329,8 +326,7 @@ public class PlayerManager : MonoBehaviour
                 Buy_Button.gameObject.SetActive(true);
                 Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
 
-                string detail = "Unlock this for " + other.name;
-                Show_Info_Anim(detail);
+                Show_Info_Anim("Unlock this for " + other.name);
                 Current_Price = int.Parse(other.name);
             }
         }
@@ -351,8 +347,7 @@ public class PlayerManager : MonoBehaviour
             {
                 Buy_Button.gameObject.SetActive(true);
                 Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
-                string detail = "Unlock this for " + other.name;
-                Show_Info_Anim(detail);
+                Show_Info_Anim("Unlock this for " + other.name);
                 Current_Price = int.Parse(other.name);
             }
         }
@@ -374,8 +369,7 @@ public class PlayerManager : MonoBehaviour
                 Buy_Button.gameObject.SetActive(true);
                 Game_Play_Controller.GetComponent<GamePlayController>().Show_Vdeo_Panel();
 
-                string detail = "Unlock this for " + other.name;
-                Show_Info_Anim(detail);
+                Show_Info_Anim("Unlock this for " + other.name);
                 Current_Price = int.Parse(other.name);
             }
         
