@@ -199,7 +199,7 @@ public class GamePlayController : MonoBehaviour
         Watch_Vdeo_Panel.SetActive(true);
     }
 
-    public void Game_Over(string str)
+    public void Game_Over(string hit_by)
     {
         // Only the first call per scene acts. Later calls do nothing.
         if (!gameover)
@@ -208,14 +208,14 @@ public class GamePlayController : MonoBehaviour
             Play_Count += 1;
             gameover = true;
             canvas.GetComponent<Animation>().Play("fade_in");
-            // Any other value of str is shown as the name of whatever hit the player.
-            if (str == "FallDetector")
+            // Any other value of hit_by is shown as the name of whatever hit the player.
+            if (hit_by == "FallDetector")
             {
                 Player.GetComponent<PlayerManager>().Show_Info_Anim("Be safe in the park, try not to fall again.");
             }
             else
             {
-                Player.GetComponent<PlayerManager>().Show_Info_Anim("You were hit by " + str + ". Try to play safe.");
+                Player.GetComponent<PlayerManager>().Show_Info_Anim("You were hit by " + hit_by + ". Try to play safe.");
             }
             // The rating prompt comes on plays 1, 4 and 7, then on every play from 11 on, and only
             // while Has_Rated is 0.
@@ -252,17 +252,17 @@ public class GamePlayController : MonoBehaviour
     public void video_watched()
     {
         Player.GetComponent<PlayerManager>().Set_Cash_Text();
-        string str;
+        string message;
         if (double_level_reward)
         {
-            str = "Comgratulations. :) Your level cash is doubled from 20 to 40.";
+            message = "Comgratulations. :) Your level cash is doubled from 20 to 40.";
         }
         else
         {
-            str = "Comgratulations. :) You are rewarded with 20.";
+            message = "Comgratulations. :) You are rewarded with 20.";
         }
         double_level_reward = false;
-        Player.GetComponent<PlayerManager>().Show_Info_Anim(str);
+        Player.GetComponent<PlayerManager>().Show_Info_Anim(message);
     }
 
 }

@@ -555,13 +555,13 @@ public class PlayerManager : MonoBehaviour
     /// <summary>
     /// A missing key reads as 0 and counts as locked. Only the value 1 counts as unlocked.
     /// </summary>
-    bool Check_Lock_State(string str)
+    bool Check_Lock_State(string key)
     {
         // chek locked state of slider 
         //  0 = locked 
         //  1 = unlocked
 
-        if (PlayerPrefs.GetInt(str) == 1)
+        if (PlayerPrefs.GetInt(key) == 1)
         {
             return true;
         }
@@ -576,12 +576,12 @@ public class PlayerManager : MonoBehaviour
         Buy_Button.gameObject.SetActive(false);
 
         // The price is read from the tube's name, as it is in OnTriggerEnter.
-        int temp =int.Parse(Current_Tube_Name) ;
-        if (Player_Cash >= temp)
+        int price =int.Parse(Current_Tube_Name) ;
+        if (Player_Cash >= price)
         {
             
             
-            Player_Cash -= temp;
+            Player_Cash -= price;
             // Buying unlocks by tag, so every tube that shares a tag is unlocked together.
             PlayerPrefs.SetInt(Current_Tube_Tag, 1);
             Selected_Tube_tag= Current_Tube_Tag;

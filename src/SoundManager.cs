@@ -68,9 +68,9 @@ public class SoundManager : MonoBehaviour
 	{
 		audio.PlayOneShot (ElevatorSound);
 	}
-	public void Play_Wind_Sound (bool a)
+	public void Play_Wind_Sound (bool on)
 	{
 		// Wind is a child object that is switched on or off, not a clip on this source.
-		transform.GetChild(0).gameObject.SetActive(a);
+		transform.GetChild(0).gameObject.SetActive(on);
 	}
 }

@@ -18,13 +18,13 @@ public class TestScript : MonoBehaviour
 
     IEnumerator Appear()
     {
-        float temp = 0f;
-        // temp counts on a 0..255 scale; color channels run from 0 to 1.
+        float level = 0f;
+        // level counts on a 0..255 scale; color channels run from 0 to 1.
         while (b1.GetComponent<Image>().color.a < 1f)
         {
             yield return new WaitForSeconds(0.1f);
-            temp += 10f;
-            b1.GetComponent<Image>().color = new Color(temp / 255f, temp / 255f, temp / 255f, temp / 255f);
+            level += 10f;
+            b1.GetComponent<Image>().color = new Color(level / 255f, level / 255f, level / 255f, level / 255f);
         }
     }
 
